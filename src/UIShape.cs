@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class UIShape : MonoBehaviour {
+	
+	public int shapeID;
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+}
