@@ -124,7 +124,7 @@ public class BoardManager : MonoBehaviour {
 
 				// Theme colors
 
-				if (ColorsManager.INSTANCE.colorTheme.themeType == ColorThemeType.MidRange) {
+				if (ColorsManager.INSTANCE.colorTheme.themeType == ThemeType.Colors) {
 					tile.GetComponent<SVGRenderer> ().color = ColorsManager.INSTANCE.ThemeColorForBlockType (tileBlockType);
 					tile.GetComponent<SimpleTile> ().SetBaseColor ();
 				}
@@ -745,7 +745,7 @@ public class BoardManager : MonoBehaviour {
 			sTile.matched = serializedTiles [i].tileMatched;
 			sTile.blockType = serializedTiles [i].tileBlockType;
 
-			if (ColorsManager.INSTANCE.colorTheme.themeType == ColorThemeType.MidRange) {
+			if (ColorsManager.INSTANCE.colorTheme.themeType == ThemeType.Colors) {
 
 				sTile.SetColor ();
 

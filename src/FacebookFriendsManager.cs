@@ -40,8 +40,8 @@ public class FacebookFriendsManager : MonoBehaviour
         int childrenCount = listTransform.childCount;
         if (childrenCount > 1)
         {
-            // Stops two short of the child count, so the last two children are kept.
-            for (int i = 0; i < childrenCount - 2; i++)
+            // Stops one short of the child count, so only the last child, the invite button, is kept.
+            for (int i = 0; i < childrenCount - 1; i++)
             {
                 Destroy(listTransform.GetChild(i).gameObject);
             }

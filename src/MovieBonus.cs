@@ -29,7 +29,7 @@ public class MovieBonus : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        if(GamePlayManager.INSTANCE.playStyle == PlayStyle.Moves)
+        if(GamePlayManager.INSTANCE.playStyle == GameType.Normal)
             StartCoroutine(ShowMovieClipTimersCo());
     }
 

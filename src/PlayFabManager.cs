@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System;
 using PlayFab;
 using PlayFab.ClientModels;
-using PlayFab.Json;
 using UnityEngine;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;

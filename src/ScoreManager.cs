@@ -24,7 +24,7 @@ public class ScoreManager : MonoBehaviour {
 
 			// A new classic best is written straight into saved data as soon as the score passes
 			// it, so the record keeps up while play goes on.
-			if(GamePlayManager.INSTANCE.playStyle == GameType.Classic && _score > GameData.INSTANCE.gameDataObject.highScore){
+			if(GamePlayManager.INSTANCE.playStyle == GameType.Normal && _score > GameData.INSTANCE.gameDataObject.highScore){
 				GameData.INSTANCE.gameDataObject.highScore = _score;
 				highScoreTextPro.text = GameData.INSTANCE.gameDataObject.highScore.ToString();
 				int numberSize = highScoreTextPro.text.Length;
@@ -94,7 +94,7 @@ public class ScoreManager : MonoBehaviour {
 			scoreTextPro.text = score.ToString();
 		}
 
-		if(GamePlayManager.INSTANCE.playStyle== GameType.Classic){
+		if(GamePlayManager.INSTANCE.playStyle== GameType.Normal){
 			// When signed in on mobile, the leaderboard's all-time score is taken if higher, so a
 			// record made on another device is shown.
 			if(Application.isMobilePlatform && UM_GameServiceManager.Instance.IsConnected){

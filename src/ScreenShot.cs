@@ -29,7 +29,7 @@ public class ScreenShot : MonoBehaviour
 	/// Fills the shareable result card with the current score and that mode's record.
 	/// </summary>
 	public void SetScores(){
-		if(GamePlayManager.INSTANCE.playStyle == GameType.Classic){
+		if(GamePlayManager.INSTANCE.playStyle == GameType.Normal){
 			score.text = ScoreManager.INSTANCE.score.ToString();
 			highScore.text = GameData.INSTANCE.gameDataObject.highScore.ToString();
 			gameType.text = "Classic";

@@ -73,7 +73,8 @@ public class SerializeManager : MonoBehaviour {
 		}
 
 		if(GameData.INSTANCE.gameDataObject.gameState != null && GameData.INSTANCE.gameDataObject.gameState.gameOver){
-			UIManager.INSTANCE.ShowGameOver();
+			// After the scene's Starts, so the board it saves again is built and restored.
+			UIManager.INSTANCE.Invoke("ShowGameOver", 0f);
 		}
 
 		if(savedShapesInTray == null){
@@ -147,7 +148,7 @@ public class SerializeManager : MonoBehaviour {
 	/// <param name="andPush">If set to <c>true</c> and push.</param>
 	public void GetData(bool andPush){
 		// Only classic games are saved; a timed game is never stored for resume.
-		if(GamePlayManager.INSTANCE.playStyle == GameType.Classic){
+		if(GamePlayManager.INSTANCE.playStyle == GameType.Normal){
 			StartCoroutine(GettingData(andPush));
 		}
 	}

@@ -98,6 +98,7 @@ public class Shape : MonoBehaviour
 			// No pickup while any menu or popup is open; the tutorial skips this check.
 			if (UIManager.INSTANCE.optionsScreenOn || UIManager.INSTANCE.gameOverOn || UIManager.INSTANCE.mainMenuOn || UIManager.INSTANCE.goldShopOn || UIManager.INSTANCE.tutorialOn || DailyRewardsPopUp.INSTANCE.isOn || RatePopUp.INSTANCE.isOn)
 				return;
+			ShapeOptionsTray.INSTANCE.ShowOptions();
 		}
 
         transform.DOScale(new Vector3(0.95f, 0.95f, 0.95f), 0.5f).SetEase(Ease.OutBack); ;
@@ -140,6 +141,8 @@ public class Shape : MonoBehaviour
 				transform.localPosition = refPosition;
 				return;
 			}
+			ShapeOptionsTray.INSTANCE.TryOptions();
+			ShapeOptionsTray.INSTANCE.HideOptions();
 		}
 		
 		GetComponent<BoxCollider2D>().size = colliderSize;
@@ -178,10 +181,6 @@ public class Shape : MonoBehaviour
 				GamePlayManager.INSTANCE.SetShapeUsed(lastMoveShape);
 
 				UIManager.INSTANCE.lastMoveButton.SetActive(true);
-
-				if(GamePlayManager.INSTANCE.lastMoveUsed){
-					ShapeManager.INSTANCE.ShowCurrentShapesAfterLastMove();
-				}
             }
 
 			SoundManager.INSTANCE.PlaceShapeNormal();
@@ -203,6 +202,10 @@ public class Shape : MonoBehaviour
 				// The tray list and count are updated before CheckBoard so board checks see the
 				// shape as used.
 				ShapeManager.INSTANCE.shapesInTray.Remove(gameObject);
+				// Out of the tray first, so showing the hidden shapes does not shrink this one.
+				if(GamePlayManager.INSTANCE.lastMoveUsed){
+					ShapeManager.INSTANCE.ShowCurrentShapesAfterLastMove();
+				}
 				BoardManager.INSTANCE.CheckBoard();
 				// The blocks were moved to usedShapesParent by PlaceOnCorrespondent, so they stay
 				// after the shape is destroyed.

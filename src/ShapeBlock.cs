@@ -55,9 +55,9 @@ public class ShapeBlock : MonoBehaviour
     public void SetColorBasedOnType(BlockType bType)
     {
         blockType = bType;
-        // Colour is applied only in the Normal theme; other themes keep the renderer's existing
+        // Colour is applied only in the Colors theme; other themes keep the renderer's existing
         // colour.
-        if (ColorsManager.INSTANCE.colorTheme.themeType == ThemeType.Normal)
+        if (ColorsManager.INSTANCE.colorTheme.themeType == ThemeType.Colors)
         {
             // This may run before Start, for example when a block is restored from save data, so
             // the renderer is fetched on demand.
@@ -136,7 +136,7 @@ public class ShapeBlock : MonoBehaviour
                         GamePlayManager.INSTANCE.lastMove.goldenPointsAdded++;
                     }
                 }
-                if (ColorsManager.INSTANCE.colorTheme.themeType == ThemeType.Normal)
+                if (ColorsManager.INSTANCE.colorTheme.themeType == ThemeType.Colors)
                 {
                     EffectsManager.INSTANCE.SimpleExplosionAtPosition(transform.position, ColorsManager.INSTANCE.matchedColor, true);
                 }

@@ -61,7 +61,7 @@ public class SimpleTile : MonoBehaviour
              correspondentBlock.gameObject.SetActive(false);
              occupied = false;
          });
-        if (ColorsManager.INSTANCE.colorTheme.themeType == ThemeType.Normal)
+        if (ColorsManager.INSTANCE.colorTheme.themeType == ThemeType.Colors)
         {
             EffectsManager.INSTANCE.SimpleExplosionAtPosition(transform.position, baseColor, false);
         }
@@ -69,7 +69,7 @@ public class SimpleTile : MonoBehaviour
 
     public void SetColor()
     {
-        if (ColorsManager.INSTANCE.colorTheme.themeType == ThemeType.Normal)
+        if (ColorsManager.INSTANCE.colorTheme.themeType == ThemeType.Colors)
         {
             if (rend == null) rend = GetComponent<SVGImporter.SVGRenderer>();
             rend.color = ColorsManager.INSTANCE.LowAlphaColorFromColor(ColorsManager.INSTANCE.ThemeColorForBlockType(blockType));
@@ -78,7 +78,7 @@ public class SimpleTile : MonoBehaviour
 
     public void SetBaseColor()
     {
-        if (ColorsManager.INSTANCE.colorTheme.themeType == ThemeType.Normal)
+        if (ColorsManager.INSTANCE.colorTheme.themeType == ThemeType.Colors)
         {
             if (rend == null) rend = GetComponent<SVGImporter.SVGRenderer>();
             baseColor = rend.color;
@@ -86,13 +86,13 @@ public class SimpleTile : MonoBehaviour
     }
 
     /// <summary>
-    /// matched is reset only in the Normal theme.
+    /// matched is reset only in the Colors theme.
     /// </summary>
     public void Recolor()
     {
         blockType = BoardManager.INSTANCE.RandomBlockType();
 
-        if (ColorsManager.INSTANCE.colorTheme.themeType == ThemeType.Normal)
+        if (ColorsManager.INSTANCE.colorTheme.themeType == ThemeType.Colors)
         {
             baseColor = ColorsManager.INSTANCE.ThemeColorForBlockType(blockType);
             if (rend == null) rend = GetComponent<SVGImporter.SVGRenderer>();
@@ -108,7 +108,7 @@ public class SimpleTile : MonoBehaviour
     {
         blockType = BlockType.Matched;
         matched = true;
-        if (ColorsManager.INSTANCE.colorTheme.themeType == ThemeType.Normal)
+        if (ColorsManager.INSTANCE.colorTheme.themeType == ThemeType.Colors)
         {
             baseColor = ColorsManager.INSTANCE.LowAlphaColorFromColor(ColorsManager.INSTANCE.colorTheme.matched);
             rend.color = baseColor;

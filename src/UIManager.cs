@@ -256,6 +256,7 @@ public class UIManager : MonoBehaviour {
 
 		if ((!GameData.INSTANCE.gameDataObject.gameState.usedContinue) && !continuePopUp.activeInHierarchy) {
 			continuePopUp.SetActive (true);
+			continuePopUpOn = true;
 			continuePopUp.GetComponent<DOTweenAnimation> ().DORestart ();
 			return;
 		}
@@ -268,6 +269,7 @@ public class UIManager : MonoBehaviour {
 		gameOverOn = true;
 		gameOverScreen.SetActive (true);
 		continuePopUp.SetActive (false);
+		continuePopUpOn = false;
 
 		SerializeManager.INSTANCE.GetData (true);
 		GameData.INSTANCE.gameDataObject.gameState.gameOver = true;
@@ -282,6 +284,7 @@ public class UIManager : MonoBehaviour {
 
 	public void HideContinuePopUp() {
 		continuePopUp.SetActive (false);
+		continuePopUpOn = false;
 	}
 
 
@@ -327,6 +330,7 @@ public class UIManager : MonoBehaviour {
 		continueBlock.SetActive (true);
 		newShapesTray.SetActive (false);
 		continuePopUp.GetComponent<DOTweenAnimation> ().DOPlayBackwards ();
+		continuePopUpOn = false;
 		SoundManager.INSTANCE.ChangeTrack ();
 		GameData.INSTANCE.gameDataObject.gameState.eraserShapeOn = true;
 		GameData.INSTANCE.gameDataObject.gameState.usedContinue = true;

@@ -1,0 +1,16 @@
+// Stand-in for the Unity engine's Sprite (a part of a texture).
+namespace UnityEngine
+{
+	public class Sprite : Object
+	{
+		public Texture2D texture { get; private set; }
+		public Rect rect { get; private set; }
+
+		private Sprite() { }
+
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+		{
+			return new Sprite { texture = texture, rect = rect };
+		}
+	}
+}
