@@ -33,7 +33,8 @@ public static class Program
 
 		Scenes.Register();
 		Host.LoadScene(0);
-		// One more frame: the scene's Starts run, as before the engine's first picture.
+		// Two more frames: the scene's Starts run, then those of the shapes the tray deals in them.
+		Host.Step();
 		Host.Step();
 		Console.Write(NewExceptions());
 

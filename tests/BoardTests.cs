@@ -16,19 +16,6 @@ public class BoardTests : GameTest
 
 	static int Score => ScoreManager.INSTANCE.score;
 
-	/// What the program prints while the action runs (the sound stand-in prints "♪ clip").
-	static string Printed(Action action)
-	{
-		TextWriter was = Console.Out;
-		var sw = new StringWriter();
-		Console.SetOut(sw);
-		try { action(); }
-		finally { Console.SetOut(was); }
-		return sw.ToString();
-	}
-
-	static bool Showing(string label) => Cmd("show").Split('\n').Last(l => l.StartsWith("showing:")).Split(' ').Contains(label);
-
 	/// Puts one shape of that id and colour alone in the tray's first slot, through the game's restore of the tray.
 	static GameObject Deal(int id, BlockType type = BlockType.One)
 	{

@@ -103,5 +103,19 @@ public abstract class GameTest : IDisposable
 
 	protected static GameDataSaved Save => GameData.INSTANCE.gameDataObject;
 
+	/// What the program prints while the action runs (the sound stand-in prints "♪ clip").
+	protected static string Printed(Action action)
+	{
+		TextWriter was = Console.Out;
+		var sw = new StringWriter();
+		Console.SetOut(sw);
+		try { action(); }
+		finally { Console.SetOut(was); }
+		return sw.ToString();
+	}
+
+	/// Whether the example's `show` lists that screen or pop-up as showing.
+	protected static bool Showing(string label) => Cmd("show").Split('\n').Last(l => l.StartsWith("showing:")).Split(' ').Contains(label);
+
 	protected static void NoExceptions() => Assert.Empty(Host.Exceptions);
 }

@@ -10,18 +10,6 @@ public class OnlineTests : GameTest
 {
 	static T UI<T>(string field) => (T)typeof(UIManager).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(UIManager.INSTANCE);
 
-	static string Printed(System.Action act)
-	{
-		var console = System.Console.Out;
-		var output = new StringWriter();
-		System.Console.SetOut(output);
-		try { act(); }
-		finally { System.Console.SetOut(console); }
-		return output.ToString();
-	}
-
-	static bool Showing(string label) => Cmd("show").Split('\n')[^2].Contains(" " + label);
-
 	[Fact]
 	public void MovieBonusRaisesItsLineAfterAVideo()
 	{

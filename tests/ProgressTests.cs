@@ -10,21 +10,7 @@ using Xunit;
 /// <summary>Start, tutorial, modes, save, options, sound, shake, daily gift, rating, achievements.</summary>
 public class ProgressTests : GameTest
 {
-	/// What the program prints while the action runs.
-	static string Printed(Action action)
-	{
-		TextWriter was = Console.Out;
-		var sw = new StringWriter();
-		Console.SetOut(sw);
-		try { action(); }
-		finally { Console.SetOut(was); }
-		return sw.ToString();
-	}
-
 	static string HoursAgo(double h) => DateTime.Now.AddHours(-h).ToString("yyyy-MM-dd_HH-mm-ss", CultureInfo.InvariantCulture);
-
-	/// Whether the example's `show` lists that screen or pop-up as showing.
-	static bool Showing(string label) => Cmd("show").Split('\n').Last(l => l.StartsWith("showing:")).Split(' ').Contains(label);
 
 	static string Text(string name) => Host.FindAll<TMP_Text>().First(t => t.name == name || t.transform.parent?.name == name).text;
 
