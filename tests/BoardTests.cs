@@ -241,6 +241,9 @@ public class BoardTests : GameTest
 	public void UndoTakesBackTheLastPlacementAndItsShapeComesBackAlone()
 	{
 		StartGame();
+		// A 1×3 first: placed again after the undo, a wide shape must keep its blocks on their tiles.
+		ShapeManager.INSTANCE.RestoreShapesInTray(new[] { 3, 1, 5 }.Select((id, i) => new SerializedShapeInTray { shapeId = id, posX = (i - 1) * 3.5f }).ToList());
+		Frames(2);
 		GameObject shape = Tray[0];
 		List<GameObject> others = Tray.Skip(1).ToList();
 		Shape s = shape.GetComponent<Shape>();
@@ -268,6 +271,8 @@ public class BoardTests : GameTest
 
 		Drop(back, 4, 4);
 		Assert.All(others, o => Assert.Equal(0.75f, o.transform.localScale.x));
+		Host.Run(0.5f);
+		Cmd("pause"); // the save reads each placed block's tile
 		NoExceptions();
 	}
 
@@ -316,7 +321,10 @@ public class BoardTests : GameTest
 		Cmd("call UIManager.ShowOptions");
 		Cmd("toggle ShapeOptionsToggle");
 		Cmd("call UIManager.HideOptions");
-		GameObject shape = Tray[1];
+		// The shape an undo brought back alone: once it leaves, the hidden ones show again.
+		Drop(Tray[0], 0, 0);
+		Cmd("call UIManager.ApplyLastMove");
+		GameObject shape = Tray[2];
 		Host.PointerDown(shape.transform.position);
 		Host.PointerMove(new Vector2(-3, 4));
 		Frames(30);
@@ -326,6 +334,7 @@ public class BoardTests : GameTest
 		Assert.DoesNotContain(shape, Tray);
 		Assert.False(shape.activeInHierarchy);
 		Assert.Equal(2, Tray.Count);
+		Assert.All(Tray, o => Assert.Equal(0.75f, o.transform.localScale.x));
 		Assert.False(Showing("shapeOptionDelete"));
 		Assert.Equal(0, Score);
 		NoExceptions();

@@ -110,6 +110,14 @@ public class ProgressTests : GameTest
 		Cmd("call UIManager.ShowGameOver");
 		Relaunch();
 		Assert.True(Showing("continuePopUp"));
+		// Once the continue is used, the next saved game over reopens as the game-over screen, board kept.
+		Cmd("call UIManager.ShowContinueBlock");
+		Cmd("call UIManager.HideContinueBlock");
+		Occupy(new[] { (4, 4) });
+		Cmd("call UIManager.ShowGameOver");
+		Relaunch();
+		Assert.True(Showing("gameOver"));
+		Assert.True(Tile(4, 4).occupied);
 		NoExceptions();
 	}
 
