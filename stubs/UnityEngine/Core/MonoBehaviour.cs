@@ -50,11 +50,6 @@ namespace UnityEngine
 			return StartCoroutine(routine);
 		}
 
-		public void StopAllCoroutines()
-		{
-			Coroutine.StopAll(this);
-		}
-
 		/// Calls the method of that name after the delay in game time (at the earliest next frame).
 		public void Invoke(string methodName, float time)
 		{

@@ -14,10 +14,5 @@ namespace UnityEngine
 		{
 			Console.Out.WriteLine("Warning: " + (message ?? "Null"));
 		}
-
-		public static void LogError(object message)
-		{
-			Console.Out.WriteLine("Error: " + (message ?? "Null"));
-		}
 	}
 }
