@@ -51,6 +51,7 @@ public class ShapeOptionDrop : MonoBehaviour
                     ShapeManager.INSTANCE.numberOfShapesInTray--;
                     ShapeManager.INSTANCE.shapesInTray.Remove(hoveringShape);
                     hoveringShape.SetActive(false);
+                    Destroy(hoveringShape);
                     // A shape brought back by the last-move button leaves alone: show the others.
                     if (GamePlayManager.INSTANCE.lastMoveUsed)
                         ShapeManager.INSTANCE.ShowCurrentShapesAfterLastMove();

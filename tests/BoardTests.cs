@@ -318,6 +318,12 @@ public class BoardTests : GameTest
 	public void WithShapeOptionsOnAShapeDroppedOnDeleteLeavesTheTray()
 	{
 		StartGame();
+		// With the setting off (a new save's), the hidden Delete zone takes nothing.
+		GameObject kept = Tray[1];
+		Drag(kept.transform.position, new Vector2(-3, 4));
+		Assert.Equal(3, Tray.Count);
+		Assert.Contains(kept, Tray);
+		Assert.Equal(0f, kept.transform.localPosition.x);
 		Cmd("call UIManager.ShowOptions");
 		Cmd("toggle ShapeOptionsToggle");
 		Cmd("call UIManager.HideOptions");
@@ -332,7 +338,7 @@ public class BoardTests : GameTest
 		Host.PointerUp();
 		Frames(30);
 		Assert.DoesNotContain(shape, Tray);
-		Assert.False(shape.activeInHierarchy);
+		Assert.True(shape == null);
 		Assert.Equal(2, Tray.Count);
 		Assert.All(Tray, o => Assert.Equal(0.75f, o.transform.localScale.x));
 		Assert.False(Showing("shapeOptionDelete"));

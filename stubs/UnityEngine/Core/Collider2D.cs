@@ -39,7 +39,7 @@ namespace UnityEngine
 		}
 
 		/// One physics step: the pairs that parted get Exit, then new pairs Enter and old ones Stay
-		/// (pairs in creation order of their colliders).
+		/// (pairs in creation order of their colliders; a box of zero size touches nothing).
 		internal static void Step()
 		{
 			List<Collider2D> live = LiveColliders();
@@ -54,6 +54,7 @@ namespace UnityEngine
 				for (int j = i + 1; j < n; j++)
 				{
 					if (min[i].x < max[j].x && min[j].x < max[i].x && min[i].y < max[j].y && min[j].y < max[i].y
+						&& min[i].x < max[i].x && min[i].y < max[i].y && min[j].x < max[j].x && min[j].y < max[j].y
 						&& !ReferenceEquals(live[i].gameObject, live[j].gameObject))
 						now.Add((live[i], live[j]));
 				}
