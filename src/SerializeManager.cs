@@ -179,9 +179,11 @@ public class SerializeManager : MonoBehaviour {
 			yield return null;
 		}
 		gameState.score = ScoreManager.INSTANCE.score;
-		// Copies gameOver from the saved state, so this reads GameData's gameState and fails if it
-		// is null.
+		// Copies gameOver, usedContinue and eraserShapeOn from the saved state, so this reads
+		// GameData's gameState and fails if it is null.
 		gameState.gameOver = GameData.INSTANCE.gameDataObject.gameState.gameOver;
+		gameState.usedContinue = GameData.INSTANCE.gameDataObject.gameState.usedContinue;
+		gameState.eraserShapeOn = GameData.INSTANCE.gameDataObject.gameState.eraserShapeOn;
 		if(andPush){
 			PushData();
 		}
