@@ -33,6 +33,8 @@ public static class Program
 
 		Scenes.Register();
 		Host.LoadScene(0);
+		// As the engine does at a start: after scene 0's Awakes, before its Starts.
+		Host.SendPause(false);
 		// Two more frames: the scene's Starts run, then those of the shapes the tray deals in them.
 		Host.Step();
 		Host.Step();

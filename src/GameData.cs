@@ -195,7 +195,7 @@ public class GameData : MonoBehaviour
     }
 
     /// <summary>
-    /// Gift is checked only on resume, not on first launch.
+    /// Gift is checked at each launch and resume; the first launch only stamps the time.
     /// </summary>
     void OnApplicationPause(bool paused)
     {
@@ -213,7 +213,7 @@ public class GameData : MonoBehaviour
                         gameDataObject.lastGiftTime = SerializeDate(DateTime.Now);
 
                         Singleton<UM_NotificationController>.Instance.CancelAllLocalNotifications();
-                        Singleton<UM_NotificationController>.Instance.ScheduleLocalNotification(string.Empty, "Grab your daily reward", 24 * 60);
+                        Singleton<UM_NotificationController>.Instance.ScheduleLocalNotification(string.Empty, "Grab your daily reward", 24 * 60 * 60);
 
                         return;
                     }

@@ -33,6 +33,7 @@ public abstract class GameTest : IDisposable
 	protected void Launch()
 	{
 		Host.LoadScene(0);
+		Host.SendPause(false);
 		Host.Step();
 	}
 

@@ -118,6 +118,21 @@ public class ProgressTests : GameTest
 		Relaunch();
 		Assert.True(Showing("gameOver"));
 		Assert.True(Tile(4, 4).occupied);
+		// A restarted game keeps the continue spent and the eraser out across a quit, too.
+		Cmd("call UIManager.Restart");
+		Host.Run(0.5f);
+		Cmd("call UIManager.ShowGameOver");
+		Cmd("call UIManager.ShowContinueBlock");
+		Cmd("call UIManager.HideContinueBlock");
+		Cmd("call UIManager.ShowGameOver");
+		Relaunch();
+		Assert.True(Showing("gameOver"));
+		Cmd("call UIManager.Restart");
+		Host.Run(0.5f);
+		Cmd("call UIManager.ShowGameOver");
+		Cmd("call UIManager.ShowContinueBlock");
+		Relaunch();
+		Assert.True(Showing("continueBlock"));
 		NoExceptions();
 	}
 
@@ -184,12 +199,13 @@ public class ProgressTests : GameTest
 	}
 
 	[Fact]
-	public void AResumeADayAfterTheLastGiftGrantsTheDaysReward()
+	public void AStartADayAfterTheLastGiftGrantsTheDaysReward()
 	{
 		StartGame();
+		Assert.False(Showing("dailyRewards"));
 		int gold = GoldManager.INSTANCE.gold, points = GoldManager.INSTANCE.goldenPoints;
 		Save.lastGiftTime = HoursAgo(25);
-		Cmd("resume");
+		Relaunch();
 		Assert.Equal(1, Save.dailyGiftLevel);
 		Assert.Equal(gold + 25, GoldManager.INSTANCE.gold);
 		Assert.True(Showing("dailyRewards"));
@@ -214,7 +230,7 @@ public class ProgressTests : GameTest
 		Cmd("resume");
 		Assert.Equal(1, Save.dailyGiftLevel);
 		Save.lastGiftTime = HoursAgo(49);
-		Assert.Contains("Grab your daily reward", Printed(() => Cmd("resume")));
+		Assert.Contains("scheduled in 86400 s: Grab your daily reward", Printed(() => Cmd("resume")));
 		Assert.Equal(0, Save.dailyGiftLevel);
 		Assert.Equal(gold, GoldManager.INSTANCE.gold);
 		NoExceptions();
