@@ -672,7 +672,7 @@ public class BoardManager : MonoBehaviour {
 			
 			// Bounce
 
-			float boardScale = squareBoardTiles [8 - i] [index].transform.localScale.x;
+			float boardScale = squareBoardTiles [i] [index].transform.localScale.x;
 
 			squareBoardTiles [i] [index].transform.DOPunchScale (new Vector3 (boardScale * 0.4f, boardScale * 0.4f, boardScale), 0.5f, 1, 1.0f);
 

@@ -89,9 +89,7 @@ public class CameraEffects : MonoBehaviour {
 
 		}
 
-		// The big shake uses a fixed vibrato of 10, so bigVibe and bigShakeEase have no effect
-		// here.
-		Camera.main.DOShakePosition (bigShakeDuration, value * UnityEngine.Random.Range (0.1f, maxShake), 10, 90, true);
+		Camera.main.DOShakePosition (bigShakeDuration, value * UnityEngine.Random.Range (0.1f, maxShake), bigVibe, 90, true).SetEase (bigShakeEase);
 
 	}
 

@@ -6,6 +6,7 @@ using PlayFab.ClientModels;
 using UnityEngine;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
+using System.Runtime.Serialization;
 using UnityEngine.SceneManagement;
 using GameAnalyticsSDK;
 
@@ -167,6 +168,7 @@ public class PlayFabManager : MonoBehaviour
     {
         gameData = null;
         BinaryFormatter bf = new BinaryFormatter();
+        bf.Binder = new SaveTypesBinder();
         byte[] byteArray2 = Convert.FromBase64String(gameDataString);
         MemoryStream stream2 = new MemoryStream(byteArray2);
         gameData = (GameDataSaved)bf.Deserialize(stream2);
@@ -202,6 +204,26 @@ public class PlayFabManager : MonoBehaviour
         loggedIn = false;
         Debug.Log("LOGIN FAILED");
         Debug.Log(error);
+    }
+
+    /// <summary>
+    /// The remote store can be written by the client, so a cloud save may only hold the types that a
+    /// GameDataSaved is made of.
+    /// </summary>
+    private class SaveTypesBinder : SerializationBinder
+    {
+        private static readonly Type[] saveTypes = { typeof(GameDataSaved), typeof(Achievements), typeof(GameState), typeof(BlockType),
+            typeof(SerializedBoardTile), typeof(SerializedUsedBlock), typeof(SerializedShapeInTray), typeof(List<int>),
+            typeof(List<SerializedBoardTile>), typeof(List<SerializedUsedBlock>), typeof(List<SerializedShapeInTray>),
+            typeof(Dictionary<int, int>), typeof(KeyValuePair<int, int>), EqualityComparer<int>.Default.GetType() };
+
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            Type type = Type.GetType(typeName + ", " + assemblyName);
+            if (Array.IndexOf(saveTypes, type) < 0)
+                throw new SerializationException("A cloud save may not hold " + typeName);
+            return type;
+        }
     }
 
     #endregion Private Methods

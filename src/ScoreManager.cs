@@ -179,8 +179,11 @@ public class ScoreManager : MonoBehaviour {
 
 	#region Other Functions
 	public void DisplayScore(){
-		// Writes only the TextMeshPro field, so it needs the TextMeshProUGUI setup.
-		scoreTextPro.text = score.ToString();
+		if(!meshPro){
+			scoreText.text = score.ToString();
+		}else{
+			scoreTextPro.text = score.ToString();
+		}
 	}
 	#endregion
 

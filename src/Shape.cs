@@ -57,6 +57,7 @@ public class Shape : MonoBehaviour
         blocksInShape.AddRange(GetComponentsInChildren<ShapeBlock>());
 
         refPosition = transform.localPosition;
+        colliderSize = GetComponent<BoxCollider2D>().size;
 
 		if(isTutorial)
 			return;
@@ -104,7 +105,7 @@ public class Shape : MonoBehaviour
         transform.DOScale(new Vector3(0.95f, 0.95f, 0.95f), 0.5f).SetEase(Ease.OutBack); ;
 		// The collider size is kept here so the enlarged one set during drag can be undone on
 		// release.
-		colliderSize = GetComponent<BoxCollider2D>().size;
+        colliderSize = GetComponent<BoxCollider2D>().size;
     }
 	/// <summary>
 	/// Moves shape on World respect to its mouse position
@@ -139,6 +140,7 @@ public class Shape : MonoBehaviour
 				transform.DOKill();
 				transform.localScale = new Vector3(0.75f, 0.75f, 0.75f);
 				transform.localPosition = refPosition;
+				GetComponent<BoxCollider2D>().size = colliderSize;
 				return;
 			}
 			ShapeOptionsTray.INSTANCE.TryOptions();

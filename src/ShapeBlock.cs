@@ -121,9 +121,8 @@ public class ShapeBlock : MonoBehaviour
                 {
                     GoldManager.INSTANCE.AddGold(1);
                     GamePlayManager.INSTANCE.lastMove.goldAdded++;
-                    // A match scores 2 and gold scores 1. Golden points add 2 with doubleUp on and
-                    // 1 without, and each gain is recorded on lastMove.
-                    GamePlayManager.INSTANCE.lastMove.scoreAdded += 2;
+                    // Golden points add 2 with doubleUp on and 1 without, and each gain is
+                    // recorded on lastMove.
 
                     if (GoldManager.INSTANCE.doubleUp)
                     {
@@ -149,6 +148,7 @@ public class ShapeBlock : MonoBehaviour
             {
                 ScoreManager.INSTANCE.AddScore(2, false);
                 ScorePopUps.INSTANCE.AddToPopUpScore(2);
+                GamePlayManager.INSTANCE.lastMove.scoreAdded += 2;
             }
         }
         else

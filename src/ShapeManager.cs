@@ -192,6 +192,9 @@ public class ShapeManager : MonoBehaviour
         {
             // Throws if a saved ID has no pooled copy, because the lookup returns null.
             Shape s = GetShapeObjectByID(serShapesInTray[i].shapeId).GetComponent<Shape>();
+            // Leaves the pool with a replacement copy, as a dealt shape does in NewShape.
+            instantiatedShapes.Remove(s.gameObject);
+            CreateAnotherCopy(s.gameObject);
             s.blockType = serShapesInTray[i].shapeBlockType;
             s.restored = true;
             s.SetColor();

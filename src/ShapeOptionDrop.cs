@@ -61,10 +61,9 @@ public class ShapeOptionDrop : MonoBehaviour
             }
 
         }
-        else
+        if (hovered)
         {
-            // Rotate runs only when hovered is false. It swaps the collider size so the footprint
-            // follows the 90 degree turn.
+            // Rotate swaps the collider size so the footprint follows the 90 degree turn.
             if (name == "Rotate")
             {
                 if (hoveringShape != null)

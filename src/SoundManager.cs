@@ -58,9 +58,9 @@ public class SoundManager : MonoBehaviour
         // Each track plays at its own pitch, plus or minus 0.1.
         musicSource.pitch = UnityEngine.Random.Range(m.pitch - 0.1f, m.pitch + 0.1f);
         musicSource.Play();
-        float waitTime = m.musicClip.length;
+        // Pitch changes the real playback time, so the clip lasts its length divided by the pitch.
+        float waitTime = m.musicClip.length / musicSource.pitch;
         // The fade-out is scheduled 2 seconds before the clip ends, to match the 2 second fade.
-        // Pitch changes the real playback time, so the two can drift apart.
         Invoke("FadeOutAndChangeTrack", waitTime - 2f);
     }
 
@@ -83,8 +83,9 @@ public class SoundManager : MonoBehaviour
             if (!GameData.INSTANCE.gameDataObject.soundOn)
                 return;
         }
-        // Stops the scheduled track change so the ticking loop is not faded out.
+        // Stops the scheduled or fading track change so the ticking loop is not faded out.
         CancelInvoke();
+        musicSource.DOKill();
         musicSource.clip = clockTicking;
         musicSource.loop = true;
         musicSource.volume = 0.35f;

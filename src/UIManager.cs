@@ -383,20 +383,22 @@ public class UIManager : MonoBehaviour {
 
 	/// <summary>
 	/// Overlays are hidden first, and the read waits for the end of the frame so the rendered board
-	/// is in the buffer. On a 1080x1920 screen the square is 900 pixels wide, read from (90, 510).
+	/// is in the buffer. The capture takes 900/1080 of the screen's width and 900/1920 of its height,
+	/// so it stays on any screen; on a 1080x1920 screen it is a 900-pixel square read from (90, 510).
 	/// </summary>
 	private IEnumerator PostScreenshot() {
 		PrepareForScreenshot ();
 		yield return new WaitForEndOfFrame ();
 		int width = 900 * Screen.width / 1080;
 		int height = 900 * Screen.height / 1920;
-		tex = new Texture2D (height, height, TextureFormat.RGB24, false);
-		tex.ReadPixels (new Rect (Screen.width / 2 - height / 2, Screen.height / 2 - height / 2, height, height), 0, 0);
+		tex = new Texture2D (width, height, TextureFormat.RGB24, false);
+		tex.ReadPixels (new Rect (Screen.width / 2 - width / 2, Screen.height / 2 - height / 2, width, height), 0, 0);
 		tex.Apply ();
 		// Overlays are restored a frame later so the capture does not include them.
 		yield return new WaitForEndOfFrame ();
 		ShapeManager.INSTANCE.transform.localScale = new Vector3 (1, 1, 1);
 		ScorePopUps.INSTANCE.transform.localScale = new Vector3 (1, 1, 1);
+		EffectsManager.INSTANCE.transform.localScale = new Vector3 (1, 1, 1);
 		SetScreenshot (tex);
 		screenshotPlaceholder.gameObject.GetComponent<ScreenShot> ().SetScores ();
 		// The mode picks which game-over screen follows.

@@ -90,6 +90,10 @@ public class OnlineTests : GameTest
 		StartGame();
 		Cmd("call UIManager.LoginToFacebook");
 		int gold = GoldManager.INSTANCE.gold;
+		// A game in progress in the save: its board, blocks, tray and multipliers come back too.
+		Drop(Tray[0], 0, 0);
+		Cmd("pause");
+		Host.Run(0.5f);
 		Cmd("call UIManager.SaveDataToFacebook");
 		Host.Run(0.5f);
 		Assert.True(Showing("savingProgress"));
@@ -101,6 +105,7 @@ public class OnlineTests : GameTest
 		Cmd("call PlayFabManager.LoadPlayfabGame");
 		Host.Run(0.5f);
 		Assert.Equal(gold, GoldManager.INSTANCE.gold);
+		Assert.True(Tile(0, 0).occupied);
 		Relaunch();
 		Assert.Equal(gold, GoldManager.INSTANCE.gold);
 		NoExceptions();

@@ -100,6 +100,14 @@ public class ProgressTests : GameTest
 		string screen = Cmd("show");
 		Relaunch();
 		Assert.Equal(screen.Replace(" lastMoveButton", ""), Cmd("show"));
+
+		// A restored shape leaves a copy of its kind in the pool, as a dealt one does.
+		Transform pool = ShapeManager.INSTANCE.transform;
+		int kind = Enumerable.Range(1, 6).First(k => Tray.All(s => s.GetComponent<Shape>().shapeID != k));
+		Func<int> copies = () => Enumerable.Range(0, pool.childCount).Count(i => !pool.GetChild(i).gameObject.activeSelf && pool.GetChild(i).GetComponent<Shape>().shapeID == kind);
+		int pooled = copies();
+		ShapeManager.INSTANCE.RestoreShapesInTray(new[] { new SerializedShapeInTray { shapeId = kind } }.ToList());
+		Assert.Equal(pooled, copies());
 		NoExceptions();
 	}
 

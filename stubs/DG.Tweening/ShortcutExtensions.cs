@@ -37,7 +37,7 @@ namespace DG.Tweening
 
 		// Drops the target's tweens where they are, or first ends them on their end value with their
 		// callbacks when complete is true. Returns how many there were.
-		public static int DOKill(this Transform target, bool complete = false)
+		public static int DOKill(this Component target, bool complete = false)
 		{
 			return DOTweenDriver.Kill(target, complete);
 		}
