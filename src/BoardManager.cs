@@ -93,7 +93,7 @@ public class BoardManager : MonoBehaviour {
 
 				// Puts cell centres from -4 to 4 on both axes, so the middle cell (4, 4) sits at
 				// the origin.
-				GameObject tile = Instantiate (simpleBoardtile, new Vector3(-4 + j, -4 + i, 0), Quaternion.identity) as GameObject;
+				GameObject tile = Instantiate (simpleBoardtile, new Vector3(-4 + j, -4 + i, 0), Quaternion.identity);
 				tile.transform.SetParent (this.transform);
 
 				// Set name
@@ -224,12 +224,12 @@ public class BoardManager : MonoBehaviour {
 
 					if (k == 0) {
 
-						(squareBoardTiles [i] [4]).Clear ();
+						squareBoardTiles [i] [4].Clear ();
 
 					} else {
 
 						squareBoardTiles [i] [4 - k].Clear ();
-						squareBoardTiles [i] [0 + 4 + k].Clear ();
+						squareBoardTiles [i] [4 + k].Clear ();
 
 					}
 
@@ -353,12 +353,12 @@ public class BoardManager : MonoBehaviour {
 
 					if (k == 0) {
 
-						(squareBoardTiles [4] [i]).Clear ();
+						squareBoardTiles [4] [i].Clear ();
 
 					} else {
 
 						squareBoardTiles [4 - k] [i].Clear ();
-						squareBoardTiles [0 + 4 + k] [i].Clear ();
+						squareBoardTiles [4 + k] [i].Clear ();
 
 					}
 

@@ -55,7 +55,7 @@ public class BonusMultipliersManager : MonoBehaviour {
 
 		for (int i = 0; i < 9; i++) {
 
-			GameObject textTmp = Instantiate (textObjectPro, Vector3.zero, Quaternion.identity) as GameObject;
+			GameObject textTmp = Instantiate (textObjectPro, Vector3.zero, Quaternion.identity);
 			textTmp.transform.SetParent (this.transform);
 			// Row labels sit one unit to the left of the board at each row's height, and column
 			// labels sit one unit above the board.
@@ -66,7 +66,7 @@ public class BonusMultipliersManager : MonoBehaviour {
 
 			rowTexts.Add (textTmp);
 
-			GameObject textTmpColumn = Instantiate (textObjectPro, Vector3.zero, Quaternion.identity) as GameObject;
+			GameObject textTmpColumn = Instantiate (textObjectPro, Vector3.zero, Quaternion.identity);
 			textTmpColumn.transform.SetParent (this.transform);
 			textTmpColumn.transform.localPosition = new Vector3 (-4 + i, 5.0f, 0);
 			textTmpColumn.name = "column" + (i + 1).ToString ();

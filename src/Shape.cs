@@ -102,7 +102,7 @@ public class Shape : MonoBehaviour
 			ShapeOptionsTray.INSTANCE.ShowOptions();
 		}
 
-        transform.DOScale(new Vector3(0.95f, 0.95f, 0.95f), 0.5f).SetEase(Ease.OutBack); ;
+        transform.DOScale(new Vector3(0.95f, 0.95f, 0.95f), 0.5f).SetEase(Ease.OutBack);
 		// The collider size is kept here so the enlarged one set during drag can be undone on
 		// release.
         colliderSize = GetComponent<BoxCollider2D>().size;

@@ -43,7 +43,7 @@ public class SimpleExplosion : MonoBehaviour
             yield return null;
             for (int i = 0; i < count; i++)
             {
-                particles[i].velocity = Vector3.Lerp(particles[i].velocity, ((new Vector3(-4.5f, 8f, 0)) - particles[i].position).normalized, 0.1f) * velocityMultiplier;
+                particles[i].velocity = Vector3.Lerp(particles[i].velocity, (new Vector3(-4.5f, 8f, 0) - particles[i].position).normalized, 0.1f) * velocityMultiplier;
             }
 
             pSys.SetParticles(particles, count);
@@ -65,7 +65,7 @@ public class SimpleExplosion : MonoBehaviour
         {
             // With t set to 1, the Lerp returns the offset to the target, so the velocity becomes
             // that offset times the multiplier and slows as particles get closer.
-            particles[i].velocity = Vector3.Lerp(particles[i].velocity, (new Vector3(-4.5f, 8f, 0)) - particles[i].position, 1.0f) * velocityMultiplier;
+            particles[i].velocity = Vector3.Lerp(particles[i].velocity, new Vector3(-4.5f, 8f, 0) - particles[i].position, 1.0f) * velocityMultiplier;
         }
 
         pSys.SetParticles(particles, count);
