@@ -138,18 +138,17 @@ public class GameData : MonoBehaviour
         using (MemoryStream ms = new MemoryStream())
         {
             bf.Serialize(ms, gameDataObject);
-            byte[] soFarSoGood = ms.ToArray();
+            byte[] serializedBytes = ms.ToArray();
 
-            string detectedString = Convert.ToBase64String(soFarSoGood);
+            string base64String = Convert.ToBase64String(serializedBytes);
 
             if (useEncryption)
             {
-                string Ecryptionfinalstring = PlayerPrefsElite.EncryptString(detectedString);
-                PlayerPrefsElite.SetString("GameData", Ecryptionfinalstring);
+                PlayerPrefsElite.SetString("GameData", PlayerPrefsElite.EncryptString(base64String));
             }
             else
             {
-                PlayerPrefsElite.SetString("GameData", detectedString);
+                PlayerPrefsElite.SetString("GameData", base64String);
             }
 
         }
@@ -180,13 +179,12 @@ public class GameData : MonoBehaviour
         // useEncryption must match the setting the save was written with, or decoding fails.
         if (useEncryption)
         {
-            string reEncryptionfinalstring = PlayerPrefsElite.GetString("GameData");
-            stringToConvert = PlayerPrefsElite.DecryptString(reEncryptionfinalstring);
+            stringToConvert = PlayerPrefsElite.DecryptString(stringToConvert);
         }
 
-        byte[] reSoFarSoGood = Convert.FromBase64String(stringToConvert);
+        byte[] serializedBytes = Convert.FromBase64String(stringToConvert);
 
-        using (MemoryStream rs = new MemoryStream(reSoFarSoGood))
+        using (MemoryStream rs = new MemoryStream(serializedBytes))
         {
             data = (GameDataSaved)bf.Deserialize(rs);
         }
@@ -279,8 +277,7 @@ public class GameData : MonoBehaviour
 
     private string SerializeDate(DateTime date)
     {
-        var str = date.ToString(FMT);
-        return str;
+        return date.ToString(FMT);
     }
 
     private DateTime DeserializeDate(string stringDate)
