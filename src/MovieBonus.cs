@@ -7,7 +7,7 @@ public class MovieBonus : MonoBehaviour
 {
     #region Private Variables
 
-    private int x, y;
+    private int rowOrColumn, line;
 
     [SerializeField] private float firstAppearanceTimer=30;
     [SerializeField] private float presenceTimer=60;
@@ -92,13 +92,13 @@ public class MovieBonus : MonoBehaviour
     {
         GetComponent<Collider2D>().enabled = false;
         transform.DOPunchScale(new Vector3(.4f, .4f, 0), .5f, 3, 1).OnComplete(()=> {
-            if (x == 0)
+            if (rowOrColumn == 0)
             {
-                BoardManager.INSTANCE.AnimateRow(8-y,true);
+                BoardManager.INSTANCE.AnimateRow(8-line,true);
             }
             else
             {
-                BoardManager.INSTANCE.AnimateColumn(8-y,true);
+                BoardManager.INSTANCE.AnimateColumn(8-line,true);
             }
         });
         GameAnalytics.NewDesignEvent("BonusClip:Clicked");
@@ -116,18 +116,18 @@ public class MovieBonus : MonoBehaviour
         {
             yield return null;
             GetComponent<Collider2D>().enabled = true;
-            x = Random.Range(0, 2);
-            y = Random.Range(0, 9);
-            if (x == 0)
+            rowOrColumn = Random.Range(0, 2);
+            line = Random.Range(0, 9);
+            if (rowOrColumn == 0)
             {
-                transform.position = new Vector3(5, 4-y, 0);
-                if (BonusMultipliersManager.INSTANCE.ReturnRowBonus(9-y) < 9)
+                transform.position = new Vector3(5, 4-line, 0);
+                if (BonusMultipliersManager.INSTANCE.ReturnRowBonus(9-line) < 9)
                     break;
             }
             else
             {
-                transform.position = new Vector3(4-y, -5, 0);
-                if (BonusMultipliersManager.INSTANCE.ReturnColumnBonus(9-y) < 9)
+                transform.position = new Vector3(4-line, -5, 0);
+                if (BonusMultipliersManager.INSTANCE.ReturnColumnBonus(9-line) < 9)
                     break;
             }
         }

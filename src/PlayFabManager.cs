@@ -90,12 +90,12 @@ public class PlayFabManager : MonoBehaviour
             }
             else
             {
-                UserDataRecord temp = new UserDataRecord();
-                result.Data.TryGetValue("GameData1", out temp);
-                gameData1 = temp.Value;
+                UserDataRecord record = new UserDataRecord();
+                result.Data.TryGetValue("GameData1", out record);
+                gameData1 = record.Value;
 
-                result.Data.TryGetValue("GameData2", out temp);
-                gameData2 = temp.Value;
+                result.Data.TryGetValue("GameData2", out record);
+                gameData2 = record.Value;
 
                 gameDataString = gameData1 + gameData2;
                 StartCoroutine(LoadDataFromSaveCo());
@@ -116,8 +116,8 @@ public class PlayFabManager : MonoBehaviour
             MemoryStream stream = new MemoryStream();
             bf.Serialize(stream, GameData.INSTANCE.gameDataObject);
             byte[] byteArray = stream.ToArray();
-            string hexString = Convert.ToBase64String(byteArray);
-            SaveData(hexString);
+            string base64String = Convert.ToBase64String(byteArray);
+            SaveData(base64String);
 
         }
         else
@@ -169,9 +169,9 @@ public class PlayFabManager : MonoBehaviour
         gameData = null;
         BinaryFormatter bf = new BinaryFormatter();
         bf.Binder = new SaveTypesBinder();
-        byte[] byteArray2 = Convert.FromBase64String(gameDataString);
-        MemoryStream stream2 = new MemoryStream(byteArray2);
-        gameData = (GameDataSaved)bf.Deserialize(stream2);
+        byte[] byteArray = Convert.FromBase64String(gameDataString);
+        MemoryStream stream = new MemoryStream(byteArray);
+        gameData = (GameDataSaved)bf.Deserialize(stream);
         yield return new WaitForSeconds(1);
         LoadPlayFabGamePopUp.INSTANCE.Show();
     }

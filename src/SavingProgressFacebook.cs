@@ -7,7 +7,7 @@ public class SavingProgressFacebook : MonoBehaviour
 {
     public static SavingProgressFacebook INSTANCE;
 
-    #region Privare Variables
+    #region Private Variables
 
     private Slider slider;
     private DOTweenAnimation anim;
@@ -44,11 +44,11 @@ public class SavingProgressFacebook : MonoBehaviour
 
     private IEnumerator LoadAnimation()
     {
-        float temp = 0;
-        while(temp<animationLength)
+        float elapsed = 0;
+        while(elapsed<animationLength)
         {
-            slider.value = temp / animationLength;
-            temp += Time.deltaTime;
+            slider.value = elapsed / animationLength;
+            elapsed += Time.deltaTime;
             yield return null;
         }
         AdsManager.INSTANCE.ShowInterstitial();

@@ -102,9 +102,9 @@ public class ScoreManager : MonoBehaviour {
 				UM_Score playerScore = leaderBoard.GetCurrentPlayerScore(UM_TimeSpan.ALL_TIME, UM_CollectionType.GLOBAL);
 				// Convert.ToInt32 throws OverflowException if the leaderboard value exceeds int
 				// range.
-				int score = System.Convert.ToInt32(playerScore.LongScore);
-				if(score > GameData.INSTANCE.gameDataObject.highScore){
-					GameData.INSTANCE.gameDataObject.highScore = score;
+				int leaderboardScore = System.Convert.ToInt32(playerScore.LongScore);
+				if(leaderboardScore > GameData.INSTANCE.gameDataObject.highScore){
+					GameData.INSTANCE.gameDataObject.highScore = leaderboardScore;
 				}
 			}
 			highScoreTextPro.text = GameData.INSTANCE.gameDataObject.highScore.ToString();
@@ -112,9 +112,9 @@ public class ScoreManager : MonoBehaviour {
 			if(Application.isMobilePlatform && UM_GameServiceManager.Instance.IsConnected){
 				UM_Leaderboard leaderBoard = UM_GameServiceManager.Instance.GetLeaderboard(MobileFeatures.INSTANCE.TimedHighScoreLeaderboardID);
 				UM_Score playerScore = leaderBoard.GetCurrentPlayerScore(UM_TimeSpan.ALL_TIME, UM_CollectionType.GLOBAL);
-				int score = System.Convert.ToInt32(playerScore.LongScore);
-				if(score > GameData.INSTANCE.gameDataObject.timedHighScore){
-					GameData.INSTANCE.gameDataObject.timedHighScore = score;
+				int leaderboardScore = System.Convert.ToInt32(playerScore.LongScore);
+				if(leaderboardScore > GameData.INSTANCE.gameDataObject.timedHighScore){
+					GameData.INSTANCE.gameDataObject.timedHighScore = leaderboardScore;
 				}
 			}
 			highScoreTextPro.text = GameData.INSTANCE.gameDataObject.timedHighScore.ToString();

@@ -87,21 +87,21 @@ public class ScorePopUps : MonoBehaviour
 
 		// One font step per threshold passed: a score of 25 passes 8 and 20, giving size 13; the
 		// largest is 15.
-		int frontSize = 0;
+		int fontSizeSteps = 0;
 		if(score > fontIncrease1){
-			frontSize++;
+			fontSizeSteps++;
 		}
 		if(score > fontIncrease2){
-			frontSize++;
+			fontSizeSteps++;
 		}
 		if(score > fontIncrease3){
-			frontSize++;
+			fontSizeSteps++;
 		}
 		if(score > fontIncrease4){
-			frontSize++;
+			fontSizeSteps++;
 		}
 
-		popUp.GetComponentInChildren<TextMeshPro>().fontSize = 11 + frontSize;
+		popUp.GetComponentInChildren<TextMeshPro>().fontSize = 11 + fontSizeSteps;
 		// Sorting order 100 keeps the label drawn above board sprites.
 		popUp.GetComponentInChildren<MeshRenderer>().sortingOrder = 100;
 		popUp.GetComponentInChildren<DOTweenAnimation>().DORestart();

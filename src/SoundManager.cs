@@ -10,7 +10,7 @@ public class SoundManager : MonoBehaviour
 {
     public static SoundManager INSTANCE;
 
-    AudioSource audioManager;
+    AudioSource effectsSource;
 
     [SerializeField] private AudioClip[] placeShapeNormal;
     [SerializeField] private AudioClip placeShapeMatched;
@@ -33,11 +33,11 @@ public class SoundManager : MonoBehaviour
     void Awake()
     {
         INSTANCE = this;
-        audioManager = GetComponent<AudioSource>();
+        effectsSource = GetComponent<AudioSource>();
 
-        GameObject js = new GameObject();
-        js.transform.SetParent(transform);
-        musicSource = js.AddComponent<AudioSource>();
+        GameObject musicObject = new GameObject();
+        musicObject.transform.SetParent(transform);
+        musicSource = musicObject.AddComponent<AudioSource>();
         // Music starts silent and fades in.
         musicSource.volume = 0f;
     }
@@ -101,8 +101,8 @@ public class SoundManager : MonoBehaviour
         }
         // A random pitch of 0.85 to 1.15 keeps repeated effects from sounding identical. The pitch
         // is set on the shared source, so it also affects sounds that are still playing.
-        audioManager.pitch = UnityEngine.Random.Range(0.85f, 1.15f);
-        audioManager.PlayOneShot(placeShapeNormal[UnityEngine.Random.Range(0, placeShapeNormal.Length)], 0.35f);
+        effectsSource.pitch = UnityEngine.Random.Range(0.85f, 1.15f);
+        effectsSource.PlayOneShot(placeShapeNormal[UnityEngine.Random.Range(0, placeShapeNormal.Length)], 0.35f);
     }
 
     public void PlaceShapeMatched()
@@ -112,8 +112,8 @@ public class SoundManager : MonoBehaviour
             if (!GameData.INSTANCE.gameDataObject.soundOn)
                 return;
         }
-        audioManager.pitch = UnityEngine.Random.Range(0.85f, 1.15f);
-        audioManager.PlayOneShot(placeShapeMatched, 0.35f);
+        effectsSource.pitch = UnityEngine.Random.Range(0.85f, 1.15f);
+        effectsSource.PlayOneShot(placeShapeMatched, 0.35f);
     }
 
     public void PlaceShapeError()
@@ -123,8 +123,8 @@ public class SoundManager : MonoBehaviour
             if (!GameData.INSTANCE.gameDataObject.soundOn)
                 return;
         }
-        audioManager.pitch = UnityEngine.Random.Range(0.85f, 1.15f);
-        audioManager.PlayOneShot(placeShapeError[UnityEngine.Random.Range(0, placeShapeError.Length)], 0.35f);
+        effectsSource.pitch = UnityEngine.Random.Range(0.85f, 1.15f);
+        effectsSource.PlayOneShot(placeShapeError[UnityEngine.Random.Range(0, placeShapeError.Length)], 0.35f);
     }
 
     public void LineCompletedNormal()
@@ -134,8 +134,8 @@ public class SoundManager : MonoBehaviour
             if (!GameData.INSTANCE.gameDataObject.soundOn)
                 return;
         }
-        audioManager.pitch = UnityEngine.Random.Range(0.85f, 1.15f);
-        audioManager.PlayOneShot(lineCompletedNormal[UnityEngine.Random.Range(0, lineCompletedNormal.Length)], 0.35f);
+        effectsSource.pitch = UnityEngine.Random.Range(0.85f, 1.15f);
+        effectsSource.PlayOneShot(lineCompletedNormal[UnityEngine.Random.Range(0, lineCompletedNormal.Length)], 0.35f);
     }
 
     public void LineCompletedMatched()
@@ -145,8 +145,8 @@ public class SoundManager : MonoBehaviour
             if (!GameData.INSTANCE.gameDataObject.soundOn)
                 return;
         }
-        audioManager.pitch = UnityEngine.Random.Range(0.85f, 1.15f);
-        audioManager.PlayOneShot(lineCompletedMatched, 0.35f);
+        effectsSource.pitch = UnityEngine.Random.Range(0.85f, 1.15f);
+        effectsSource.PlayOneShot(lineCompletedMatched, 0.35f);
     }
 
     public void BonusIncrease()
@@ -156,8 +156,8 @@ public class SoundManager : MonoBehaviour
             if (!GameData.INSTANCE.gameDataObject.soundOn)
                 return;
         }
-        audioManager.pitch = UnityEngine.Random.Range(0.85f, 1.15f);
-        audioManager.PlayOneShot(bonusIncrease, 0.35f);
+        effectsSource.pitch = UnityEngine.Random.Range(0.85f, 1.15f);
+        effectsSource.PlayOneShot(bonusIncrease, 0.35f);
     }
 
     public void NoMoreMoves()
@@ -167,8 +167,8 @@ public class SoundManager : MonoBehaviour
             if (!GameData.INSTANCE.gameDataObject.soundOn)
                 return;
         }
-        audioManager.pitch = UnityEngine.Random.Range(0.85f, 1.15f);
-        audioManager.PlayOneShot(noMoreMoves, 0.35f);
+        effectsSource.pitch = UnityEngine.Random.Range(0.85f, 1.15f);
+        effectsSource.PlayOneShot(noMoreMoves, 0.35f);
     }
 
     public void ButtonTap()
@@ -178,8 +178,8 @@ public class SoundManager : MonoBehaviour
             if (!GameData.INSTANCE.gameDataObject.soundOn)
                 return;
         }
-        audioManager.pitch = UnityEngine.Random.Range(0.85f, 1.15f);
-        audioManager.PlayOneShot(buttonTap, 0.35f);
+        effectsSource.pitch = UnityEngine.Random.Range(0.85f, 1.15f);
+        effectsSource.PlayOneShot(buttonTap, 0.35f);
     }
 
     public void StopMusic()
