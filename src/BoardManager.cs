@@ -464,7 +464,7 @@ public class BoardManager : MonoBehaviour {
 
 			for (int j = 0; j < rows; j++) {
 
-				bool foundAnotherSmaller = false;
+				bool foundInRow = false;
 
 				for (int k = 0; k < columns; k++) {
 
@@ -530,7 +530,7 @@ public class BoardManager : MonoBehaviour {
 
 					if (shapeFits) {
 
-						foundAnotherSmaller = true;
+						foundInRow = true;
 
 						break;
 
@@ -538,7 +538,7 @@ public class BoardManager : MonoBehaviour {
 
 				}
 
-				if (foundAnotherSmaller) {
+				if (foundInRow) {
 
 					foundIt = true;
 
